@@ -48,6 +48,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       this.PlayerInfos[index].InitPlayerInfo();
       this.PlayerInfos[index].gameObject.SetActive(index == 0);
     }
+    this.PlayerInfos[1].transform.parent.gameObject.SetActive(false);
     foreach (Component playerInfo in this.PlayerInfos)
     {
       if ((UnityEngine.Object) playerInfo.GetComponent<zfUGUITweener>() != (UnityEngine.Object) null)
@@ -207,6 +208,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
         if (!this.PlayerInfos[1].transform.parent.gameObject.activeSelf)
         {
           setup = true;
+          this.PlayerInfos[1].transform.parent.gameObject.SetActive(true);
           for (int index = 1; index < this.PlayerInfos.Length; ++index)
           {
             int i = index;

@@ -8,11 +8,9 @@ namespace garvoVo.Logic.INS.App
 
     public class MatchmakingManager : MatchMakingManagerBase<Model.Game, Model.Player, Model.Statistics>
     {
-        /// <summary>
-        /// This override is left empty, so an invite through this manager does nothing.
-        /// </summary>
         public override void InvitePlayerForGame(string playerid)
         {
+            base.InvitePlayerForGame(playerid);
         }
     }
 }

@@ -1,0 +1,24 @@
+using garvoVo.Logic.INS.Model;
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Tells the player in slot 0 what the game waits for.
+/// </summary>
+public class CallToActionGO : MonoBehaviour
+{
+    public void Init() => GetComponent<Text>().text = "";
+
+    public void UpdateText(Game game)
+    {
+        Guid player = MainGameScreenManager.Instance.PlayerInfos[0].PlayerId;
+        if (game.GamePhase == GamePhase.GameEnd)
+            GetComponent<Text>().text = "The game is over";
+        else if (game.AwaitingInputFromPlayers.Contains(player))
+            GetComponent<Text>().text = game.Players[player].Name + ", it is your turn";
+        else
+            GetComponent<Text>().text = "Waiting for " + string.Join(", ", game.AwaitingInputFromPlayers.Select(id => game.Players[id].Name));
+    }
+}

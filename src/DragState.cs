@@ -1,0 +1,6 @@
+public enum DragState
+{
+    Waiting,
+    TriggerDist,
+    Dragging
+}

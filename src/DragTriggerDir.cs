@@ -1,0 +1,7 @@
+public enum DragTriggerDir
+{
+    None,
+    Horizontal,
+    Vertical,
+    Both
+}

@@ -1,0 +1,7 @@
+namespace garvoVo.BaseLogic.BaseModel
+{
+    public enum GameType
+    {
+        Local
+    }
+}

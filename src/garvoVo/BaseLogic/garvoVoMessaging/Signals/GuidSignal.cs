@@ -1,0 +1,14 @@
+namespace garvoVo.BaseLogic.garvoVoMessaging.Signals
+{
+    using System;
+
+    public class GuidSignal
+    {
+        public Guid Guid;
+
+        public GuidSignal(Guid guid)
+        {
+            Guid = guid;
+        }
+    }
+}

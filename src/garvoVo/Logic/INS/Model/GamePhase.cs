@@ -1,0 +1,9 @@
+namespace garvoVo.Logic.INS.Model
+{
+    public enum GamePhase
+    {
+        PLAYING,
+        LapEnd,
+        GameEnd
+    }
+}

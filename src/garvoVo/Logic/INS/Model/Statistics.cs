@@ -1,0 +1,6 @@
+namespace garvoVo.Logic.INS.Model
+{
+    public class Statistics
+    {
+    }
+}
