@@ -88,6 +88,11 @@ while ((line = Console.ReadLine()) != null)
             Console.WriteLine("unknown command");
             continue;
     }
+    for (int type = 0; type < 4; type++)
+    {
+        if (TreasureCounterManager.Instance.Tokens[type].localPosition != Vector3.zero)
+            Console.WriteLine($"the {(TreasureType) type} token shakes");
+    }
     Scene.Settle();
     if (holder.CurrentGameId != Guid.Empty)
         shown = holder.CurrentGameId;
@@ -108,7 +113,7 @@ void Print()
     {
         PlayerInfo info = screen.PlayerInfos[slot];
         if (info.gameObject.activeSelf)
-            Console.WriteLine($"slot {slot}: {info.Name.text}{(info.AwaitingMark.activeSelf ? " (awaited)" : "")}, berry nut mushroom feather: {string.Join(" ", info.Treasures.Select(t => t.text))}{(info.Board.gameObject.activeSelf ? ", board shown" : "")}");
+            Console.WriteLine($"slot {slot}: {info.Name.text}{(info.AwaitingMark.activeSelf ? " (awaited)" : "")}, berry nut mushroom feather: {string.Join(" ", info.Treasures.Select(t => t.text))}, bag tiles {string.Join(" ", info.playerPaths[0].Content.GetComponentsInChildren<TileGO>().Select(t => t.Id))}{(info.Board.gameObject.activeSelf ? ", board shown" : "")}");
     }
     Console.WriteLine($"{screen.CallToAction.GetComponent<Text>().text}; leaves {(screen.LeafsOpen ? "open" : "closed")}, undo {(screen.UndoButton.interactable ? "on" : "off")}, end turn {(EndTurnButton.Instance.gameObject.activeSelf ? "shown" : "hidden")}, bag {screen.Bag.Count.text} tiles, common path {string.Join(" ", CommonPathManager.Instance.Content.GetComponentsInChildren<TileGO>().Select(t => t.Id))}, tile on the board {(TileControlManager.Instance.CurrentTile ? TileControlManager.Instance.CurrentTile.Id : "none")}");
     Console.WriteLine($"chat {(screen.chatShown ? "shown" : "hidden")} [{string.Join(" | ", GameChatManager.Instance.Lines)}], menu {(screen.menuShown ? "shown" : "hidden")}, scoreboard {screen.Scoreboard.GetComponent<zfUGUITweener>().State}{(screen.ScoreboardButton.gameObject.activeSelf ? " (button shown)" : "")}");
