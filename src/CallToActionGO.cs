@@ -14,11 +14,8 @@ public class CallToActionGO : MonoBehaviour
     public void UpdateText(Game game)
     {
         Guid player = MainGameScreenManager.Instance.PlayerInfos[0].PlayerId;
-        if (game.GamePhase == GamePhase.GameEnd)
-            GetComponent<Text>().text = "The game is over";
-        else if (game.AwaitingInputFromPlayers.Contains(player))
-            GetComponent<Text>().text = game.Players[player].Name + ", it is your turn";
-        else
-            GetComponent<Text>().text = "Waiting for " + string.Join(", ", game.AwaitingInputFromPlayers.Select(id => game.Players[id].Name));
+        GetComponent<Text>().text = game.GamePhase == GamePhase.GameEnd ? "The game is over"
+            : game.AwaitingInputFromPlayers.Contains(player) ? game.Players[player].Name + ", it is your turn"
+            : "Waiting for " + string.Join(", ", game.AwaitingInputFromPlayers.Select(id => game.Players[id].Name));
     }
 }
