@@ -98,8 +98,6 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     this.BlackMenu.color = Color.clear;
     zfMonoBehaviourSingleton<HelpScreenGO>.Instance.Init();
     GameData<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics> currentGameData = zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData();
-    // This indexes the first entry of AwaitingInputFromPlayers with no check, so an online game is
-    // assumed to always be awaiting at least one player.
     if (!currentGameData.IsLocal)
     {
       if (currentGameData.LocalPlayers.Count > 0)
@@ -119,8 +117,10 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
           zfMonoBehaviourSingleton<GameChatManager>.Instance.AddChat(chatMessage.Message, localIndex, player.Name, false);
         }
       }));
-      zfMonoBehaviourSingleton<MessageManager>.@_.DisplayFocusPlayer(currentGameData.Data.AwaitingInputFromPlayers[0], true);
-      zfMonoBehaviourSingleton<MessageManager>.@_.InteractionPlayerTurn(currentGameData.Data.AwaitingInputFromPlayers[0]);
+      // A finished online game awaits nobody; its current player is shown then.
+      Guid turnPlayerId = currentGameData.Data.AwaitingInputFromPlayers.Count > 0 ? currentGameData.Data.AwaitingInputFromPlayers[0] : currentGameData.Data.CurrentPlayer;
+      zfMonoBehaviourSingleton<MessageManager>.@_.DisplayFocusPlayer(turnPlayerId, true);
+      zfMonoBehaviourSingleton<MessageManager>.@_.InteractionPlayerTurn(turnPlayerId);
     }
     // The promise is resolved synchronously. The chat request above may still be pending when
     // callers continue.

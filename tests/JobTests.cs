@@ -34,6 +34,12 @@ public class JobTests : ScreenTest
         Scene.Settle();
         Assert.Equal(new[] { "Bob: hello" }, GameChatManager.Instance.Lines);
         Assert.Equal(game.PlayerGuidsSorted[0], GameChatManager.Instance.PlayerId);
+
+        Screen.DisplayEndGame();
+        MessageManager.Instance.ShowGame(game.Id);
+        Scene.Settle();
+        Assert.Equal("Ann", Screen.PlayerInfos[0].Name.text);
+        Assert.Equal("The game is over", Screen.CallToAction.GetComponent<UnityEngine.UI.Text>().text);
     }
 
     [Fact]
