@@ -51,7 +51,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     this.PlayerInfos[1].transform.parent.gameObject.SetActive(false);
     foreach (Component playerInfo in this.PlayerInfos)
     {
-      if ((UnityEngine.Object) playerInfo.GetComponent<zfUGUITweener>() != (UnityEngine.Object) null)
+      if (playerInfo.GetComponent<zfUGUITweener>() != null)
       {
         playerInfo.GetComponent<zfUGUITweener>().CancelTransition();
         playerInfo.GetComponent<zfUGUITweener>().GoToTransition("Exit");
@@ -79,7 +79,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     this.LeafsOpen = false;
     // The leaves start in their closed position, a sixth of the parent's height from centre, which
     // matches CloseLeafs. LeafsOpen is set to false above so the next UpdateHUDInfos opens them.
-    this.TopLeafs.localPosition = new Vector3(0.0f, (float) -this.TopLeafs.parent.GetComponent<RectTransform>().rect.size.y / 6f);
+    this.TopLeafs.localPosition = new Vector3(0.0f, -this.TopLeafs.parent.GetComponent<RectTransform>().rect.size.y / 6f);
     this.BottomLeafs.localPosition = new Vector3(0.0f, this.BottomLeafs.parent.GetComponent<RectTransform>().rect.size.y / 6f);
     this.ActivePlayerMarker.Init();
     zfMonoBehaviourSingleton<VisitorsManager>.Instance.Init();
@@ -89,7 +89,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     zfMonoBehaviourSingleton<OptionsManager>.Instance.SetSpeed(-1);
     this.ChatButton.interactable = zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData() != null && !zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData().IsLocal;
     this.ScoreboardButton.gameObject.SetActive(false);
-    this.LastStadium = (garvoVo.Logic.INS.Model.Game) null;
+    this.LastStadium = null;
     this.FirstInteraction = false;
     this.CallToAction.Init();
     this.MenuTweener.CancelTransition();
@@ -108,7 +108,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       zfMonoBehaviourSingleton<GameChatManager>.Instance.Clear();
       // Chat history arrives asynchronously, after Clear above has run. Each sender must be a key
       // in Players, or the dictionary lookup throws.
-      MessageManager.GameHub.RequestChatThreadForGame(new GuidSignal(currentGameData.Data.Id)).Done((Action<ChatThreadSignal>) (signal =>
+      MessageManager.GameHub.RequestChatThreadForGame(new GuidSignal(currentGameData.Data.Id)).Done(signal =>
       {
         foreach (garvoVo.BaseLogic.Profile.ChatThreadMessage chatMessage in signal.ChatThread.ChatMessages)
         {
@@ -116,11 +116,11 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
           int localIndex = currentGameData.Data.PlayerGuidsSorted.IndexOf(player.Id);
           zfMonoBehaviourSingleton<GameChatManager>.Instance.AddChat(chatMessage.Message, localIndex, player.Name, false);
         }
-      }));
+      });
       // A finished online game awaits nobody; its current player is shown then.
       Guid turnPlayerId = currentGameData.Data.AwaitingInputFromPlayers.Count > 0 ? currentGameData.Data.AwaitingInputFromPlayers[0] : currentGameData.Data.CurrentPlayer;
-      zfMonoBehaviourSingleton<MessageManager>.@_.DisplayFocusPlayer(turnPlayerId, true);
-      zfMonoBehaviourSingleton<MessageManager>.@_.InteractionPlayerTurn(turnPlayerId);
+      zfMonoBehaviourSingleton<MessageManager>._.DisplayFocusPlayer(turnPlayerId, true);
+      zfMonoBehaviourSingleton<MessageManager>._.InteractionPlayerTurn(turnPlayerId);
     }
     // The promise is resolved synchronously. The chat request above may still be pending when
     // callers continue.
@@ -138,7 +138,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     // in progress and chain its own update after it. Without this, two overlapping switches would
     // each try to animate the leaves.
     this.BoardSwitchPromise = def.Promise();
-    Debug.Log((object) "-------- UPDATE HUD --------");
+    Debug.Log("-------- UPDATE HUD --------");
     GameData<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics> currentGameData = zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData();
     if (game == null)
       game = currentGameData.Data;
@@ -186,7 +186,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     zfMonoBehaviourSingleton<VisitorsManager>.Instance.ResetSquirrelTimer(false);
     bool setup = false;
     bool leafsAlreadyClosed = !this.LeafsOpen;
-    Action action = (Action) (() =>
+    Action action = () =>
     {
       // ForceReload and the current Board.PlayerId are read when this action runs, not when it is
       // built. ForceReload is cleared only at the very end of the delayed rebuild.
@@ -200,7 +200,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       // Waits for the leaves to close before rebuilding only when a close was actually started: a
       // switch or forced reload, with animation on, from open leaves. In every other case the
       // rebuild runs on the next scheduled tick with zero delay.
-      Run.After(this.ForceReload || boardPlayerId != this.Board.PlayerId ? (animate && !leafsAlreadyClosed ? zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration : 0.0f) : 0.0f, (Action) (() =>
+      Run.After(this.ForceReload || boardPlayerId != this.Board.PlayerId ? (animate && !leafsAlreadyClosed ? zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration : 0.0f) : 0.0f, () =>
       {
         // Using the parent of slot 1 as an inactive marker means this is the first layout since
         // the screen was set up. Only then are the other players' panels brought in one after
@@ -213,17 +213,17 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
           {
             int i = index;
             if (animate)
-              Run.After(zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * 0.5f * (float) i, (Action) (() =>
+              Run.After(zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * 0.5f * i, () =>
               {
-                this.PlayerInfos[i].GetComponent<zfUGUITweener>().StartTransition("Enter", (Action) null);
-                Run.After(zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * 0.6f, (Action) (() =>
+                this.PlayerInfos[i].GetComponent<zfUGUITweener>().StartTransition("Enter", null);
+                Run.After(zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * 0.6f, () =>
                 {
                   zfMonoBehaviourSingleton<TreasureCounterManager>.Instance.PunchTreasures(this.PlayerInfos[i].PlayerId, garvoVo.Logic.INS.Model.TreasureType.RedTreasureId, 2f);
                   zfMonoBehaviourSingleton<TreasureCounterManager>.Instance.PunchTreasures(this.PlayerInfos[i].PlayerId, garvoVo.Logic.INS.Model.TreasureType.BlueTreasureId, 2f);
                   zfMonoBehaviourSingleton<TreasureCounterManager>.Instance.PunchTreasures(this.PlayerInfos[i].PlayerId, garvoVo.Logic.INS.Model.TreasureType.YellowTreasureId, 2f);
                   zfMonoBehaviourSingleton<TreasureCounterManager>.Instance.PunchTreasures(this.PlayerInfos[i].PlayerId, garvoVo.Logic.INS.Model.TreasureType.GreenTreasureId, 2f);
-                }));
-              }));
+                });
+              });
             else
             {
               this.PlayerInfos[i].GetComponent<zfUGUITweener>().CancelTransition();
@@ -247,12 +247,12 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
             if (boardPlayerId == this.PlayerInfos[index].PlayerId)
             {
               if (animate)
-                Go.to((Component) this.PlayerInfos[index].MinimapGlow, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * 0.5f, new GoTweenConfig().colorProp("color", new Color(1f, 1f, 1f, 0.5f)));
+                Go.to(this.PlayerInfos[index].MinimapGlow, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * 0.5f, new GoTweenConfig().colorProp("color", new Color(1f, 1f, 1f, 0.5f)));
               else
                 this.PlayerInfos[index].MinimapGlow.color = new Color(1f, 1f, 1f, 0.5f);
             }
             else if (animate)
-              Go.to((Component) this.PlayerInfos[index].MinimapGlow, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * 0.5f, new GoTweenConfig().colorProp("color", new Color(1f, 1f, 1f, 0.0f)));
+              Go.to(this.PlayerInfos[index].MinimapGlow, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * 0.5f, new GoTweenConfig().colorProp("color", new Color(1f, 1f, 1f, 0.0f)));
             else
               this.PlayerInfos[index].MinimapGlow.color = new Color(1f, 1f, 1f, 0.0f);
           }
@@ -275,11 +275,11 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
           zfMonoBehaviourSingleton<TreasureCounterManager>.Instance.UpdateContent(game);
         }
         this.Bag.UpdateContent(game);
-        if ((bool) (UnityEngine.Object) this.SquirrelContent.GetComponentInChildren<TileGO>())
+        if (this.SquirrelContent.GetComponentInChildren<TileGO>())
         {
           this.SquirrelContent.GetComponentInChildren<TileGO>().UpdateState(game);
           if (this.SquirrelContent.GetComponentInChildren<TileGO>().IsPlaceable())
-            this.SquirrelContent.parent.GetComponentInChildren<Image>().material = (Material) null;
+            this.SquirrelContent.parent.GetComponentInChildren<Image>().material = null;
           else
             this.SquirrelContent.parent.GetComponentInChildren<Image>().material = zfMonoBehaviourSingleton<MaterialHolder>.Instance.GetGrayScale();
         }
@@ -303,17 +303,17 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
           // four players: the leaf movement takes 1 duration and the panels add 3 × 0.5, so the
           // total is 2.5 durations. The check reads LeafsOpen, which is still false at this point
           // because OpenLeafs only sets it once its tween ends.
-          Run.After(!this.LeafsOpen && animate ? zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * (1f + (float) (game.Players.Count - 1) * 0.5f) : 0.0f, (Action) (() => def.Resolve()));
+          Run.After(!this.LeafsOpen && animate ? zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration * (1f + (game.Players.Count - 1) * 0.5f) : 0.0f, () => def.Resolve());
         }
         else
         {
-          Run.After(!this.LeafsOpen && animate ? zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration : 0.0f, (Action) (() => def.Resolve()));
+          Run.After(!this.LeafsOpen && animate ? zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration : 0.0f, () => def.Resolve());
         }
         if (!this.ForceReload)
           return;
         this.ForceReload = false;
-      }));
-    });
+      });
+    };
     if (selectedPlayerId != fallbackPlayerId && fallbackPlayerId != Guid.Empty)
     {
       action();
@@ -344,15 +344,15 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       game = zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData().Data;
     foreach (PlayerInfo playerInfo in this.PlayerInfos)
       playerInfo.UpdateTileStates(game);
-    if ((UnityEngine.Object) zfMonoBehaviourSingleton<TileControlManager>.Instance.CurrentTile != (UnityEngine.Object) null)
+    if (zfMonoBehaviourSingleton<TileControlManager>.Instance.CurrentTile != null)
       zfMonoBehaviourSingleton<TileControlManager>.Instance.CurrentTile.UpdateState(game);
     zfMonoBehaviourSingleton<CommonPathManager>.Instance.UpdateTileStates(game);
     zfMonoBehaviourSingleton<AnimalsManager>.Instance.UpdateTileStates(game);
-    if ((bool) (UnityEngine.Object) this.SquirrelContent.GetComponentInChildren<TileGO>())
+    if (this.SquirrelContent.GetComponentInChildren<TileGO>())
     {
       this.SquirrelContent.GetComponentInChildren<TileGO>().UpdateState(game);
       if (this.SquirrelContent.GetComponentInChildren<TileGO>().IsPlaceable())
-        this.SquirrelContent.parent.GetComponentInChildren<Image>().material = (Material) null;
+        this.SquirrelContent.parent.GetComponentInChildren<Image>().material = null;
       else
         this.SquirrelContent.parent.GetComponentInChildren<Image>().material = zfMonoBehaviourSingleton<MaterialHolder>.Instance.GetGrayScale();
     }
@@ -371,12 +371,12 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
             flag = true;
         }
       }
-      if ((UnityEngine.Object) zfMonoBehaviourSingleton<CommonPathManager>.Instance.Content.GetComponentInChildren<TileGO>() != (UnityEngine.Object) null && zfMonoBehaviourSingleton<CommonPathManager>.Instance.Content.GetComponentInChildren<TileGO>().IsPlaceable())
+      if (zfMonoBehaviourSingleton<CommonPathManager>.Instance.Content.GetComponentInChildren<TileGO>() != null && zfMonoBehaviourSingleton<CommonPathManager>.Instance.Content.GetComponentInChildren<TileGO>().IsPlaceable())
         flag = true;
       // Outside the tutorial, the squirrel tile is enlarged only at lap end, for the local slot-0
       // player, and only when it is placeable while no tile on any first player path or on the
       // common path is.
-      if (game.GamePhase == garvoVo.Logic.INS.Model.GamePhase.LapEnd && game.AwaitingInputFromPlayers.Contains(this.PlayerInfos[0].PlayerId) && (bool) (UnityEngine.Object) this.SquirrelContent.GetComponentInChildren<TileGO>() && this.SquirrelContent.GetComponentInChildren<TileGO>().IsPlaceable() && !flag)
+      if (game.GamePhase == garvoVo.Logic.INS.Model.GamePhase.LapEnd && game.AwaitingInputFromPlayers.Contains(this.PlayerInfos[0].PlayerId) && this.SquirrelContent.GetComponentInChildren<TileGO>() && this.SquirrelContent.GetComponentInChildren<TileGO>().IsPlaceable() && !flag)
         this.SquirrelContent.transform.parent.GetComponentInChildren<Image>().transform.localScale = Vector3.one * 1.2f;
       else
         this.SquirrelContent.transform.parent.GetComponentInChildren<Image>().transform.localScale = Vector3.one;
@@ -396,7 +396,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       if (playerInfo.PlayerId == playerId)
         return playerInfo;
     }
-    return (PlayerInfo) null;
+    return null;
   }
 
   public void AllowDragging(bool allowed)
@@ -445,15 +445,15 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     Deferred def = new Deferred();
     // Open positions lie at half the parent's height, which pushes each leaf out of the frame.
     // Closed positions lie at a sixth of the height.
-    Go.to((Component) this.TopLeafs, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().setEaseType(GoEaseType.QuadInOut).localPosition(new Vector3(0.0f, this.TopLeafs.parent.GetComponent<RectTransform>().rect.size.y / 2f)));
-    Go.to((Component) this.BottomLeafs, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().setEaseType(GoEaseType.QuadInOut).localPosition(new Vector3(0.0f, (float) -this.BottomLeafs.parent.GetComponent<RectTransform>().rect.size.y / 2f)));
-    Run.After(zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, (Action) (() =>
+    Go.to(this.TopLeafs, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().setEaseType(GoEaseType.QuadInOut).localPosition(new Vector3(0.0f, this.TopLeafs.parent.GetComponent<RectTransform>().rect.size.y / 2f)));
+    Go.to(this.BottomLeafs, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().setEaseType(GoEaseType.QuadInOut).localPosition(new Vector3(0.0f, -this.BottomLeafs.parent.GetComponent<RectTransform>().rect.size.y / 2f)));
+    Run.After(zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, () =>
     {
       // LeafsOpen becomes true only after the tween has finished, so checks made during the
       // movement still see the leaves as closed.
       this.LeafsOpen = true;
       def.Resolve();
-    }));
+    });
     return def.Promise();
   }
 
@@ -464,9 +464,9 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     // away.
     this.LeafsOpen = false;
     MonoBehaviourSingleton<SoundManager>.Instance.Play("ChangeBoard");
-    Go.to((Component) this.TopLeafs, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().setEaseType(GoEaseType.QuadInOut).localPosition(new Vector3(0.0f, (float) -this.TopLeafs.parent.GetComponent<RectTransform>().rect.size.y / 6f)));
-    Go.to((Component) this.BottomLeafs, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().setEaseType(GoEaseType.QuadInOut).localPosition(new Vector3(0.0f, this.BottomLeafs.parent.GetComponent<RectTransform>().rect.size.y / 6f)));
-    Run.After(zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, (Action) (() => def.Resolve()));
+    Go.to(this.TopLeafs, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().setEaseType(GoEaseType.QuadInOut).localPosition(new Vector3(0.0f, -this.TopLeafs.parent.GetComponent<RectTransform>().rect.size.y / 6f)));
+    Go.to(this.BottomLeafs, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().setEaseType(GoEaseType.QuadInOut).localPosition(new Vector3(0.0f, this.BottomLeafs.parent.GetComponent<RectTransform>().rect.size.y / 6f)));
+    Run.After(zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, () => def.Resolve());
     return def.Promise();
   }
 
@@ -498,19 +498,19 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       // after the current switch resolves. It always animates and drops the newTurn flag.
       if (this.BoardSwitchPromise != null && !this.BoardSwitchPromise.IsResolved)
       {
-        this.BoardSwitchPromise.Done((Action) (() => this.UpdateHUDInfos(animate: true).Done((Action) (() =>
-        {
-          this.CallToAction.UpdateText(game);
-          def.Resolve();
-        }))));
-      }
-      else
-      {
-        this.UpdateHUDInfos(newTurn, game).Done((Action) (() =>
+        this.BoardSwitchPromise.Done(() => this.UpdateHUDInfos(animate: true).Done(() =>
         {
           this.CallToAction.UpdateText(game);
           def.Resolve();
         }));
+      }
+      else
+      {
+        this.UpdateHUDInfos(newTurn, game).Done(() =>
+        {
+          this.CallToAction.UpdateText(game);
+          def.Resolve();
+        });
       }
     }
     else
@@ -529,7 +529,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     }
     if (!this.chatShown)
       return;
-    this.ChatTweener.StartTransition("Exit", (Action) null);
+    this.ChatTweener.StartTransition("Exit", null);
     this.chatShown = false;
     zfMonoBehaviourSingleton<GameChatManager>.Instance.Shown = false;
   }
@@ -543,7 +543,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       return;
     if (!this.chatShown)
     {
-      this.ChatTweener.StartTransition("Enter", (Action) null);
+      this.ChatTweener.StartTransition("Enter", null);
       this.chatShown = true;
       this.ExitMenu();
       this.menuShown = false;
@@ -552,7 +552,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     }
     else
     {
-      this.ChatTweener.StartTransition("Exit", (Action) null);
+      this.ChatTweener.StartTransition("Exit", null);
       this.chatShown = false;
       zfMonoBehaviourSingleton<GameChatManager>.Instance.Shown = false;
     }
@@ -563,7 +563,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     MonoBehaviourSingleton<SoundManager>.Instance.Play("Click");
     if (!this.menuShown)
     {
-      this.ChatTweener.StartTransition("Exit", (Action) null);
+      this.ChatTweener.StartTransition("Exit", null);
       this.chatShown = false;
       zfMonoBehaviourSingleton<GameChatManager>._.Shown = false;
       this.EnterMenu();
@@ -578,19 +578,19 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
 
   public override void EnterMenu()
   {
-    this.MenuTweener.StartTransition("Enter", (Action) null);
+    this.MenuTweener.StartTransition("Enter", null);
     this.BlackMenu.raycastTarget = true;
-    Go.to((Component) this.BlackMenu, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().colorProp("color", new Color(0.0f, 0.0f, 0.0f, 0.25f)));
+    Go.to(this.BlackMenu, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().colorProp("color", new Color(0.0f, 0.0f, 0.0f, 0.25f)));
   }
 
   public override void ExitMenu()
   {
-    this.MenuTweener.StartTransition("Exit", (Action) null);
+    this.MenuTweener.StartTransition("Exit", null);
     this.BlackMenu.raycastTarget = false;
-    Go.to((Component) this.BlackMenu, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().colorProp("color", Color.clear));
+    Go.to(this.BlackMenu, zfMonoBehaviourSingleton<ParameterHolder>.Instance.GUIMovementDuration, new GoTweenConfig().colorProp("color", Color.clear));
   }
 
-  public void DisplayEndGame() => GameLogicController.EndPhase(zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData().Data, (garvoVo.Logic.INS.Model.IINSMessageManager) zfMonoBehaviourSingleton<MessageManager>.Instance);
+  public void DisplayEndGame() => GameLogicController.EndPhase(zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData().Data, zfMonoBehaviourSingleton<MessageManager>.Instance);
 
   public void ToMainMenuClicked()
   {
@@ -643,7 +643,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     // Undo is refused unless slot 0 holds a player who is currently awaiting input.
     if (!(this.PlayerInfos[0].PlayerId != Guid.Empty) || !data.AwaitingInputFromPlayers.Contains(this.PlayerInfos[0].PlayerId))
       return;
-    zfMonoBehaviourSingleton<zfTransitionQueueManager>._.Play("ToLoadingScreen", (Action) (() => Run.After(0.01f, (Action) (() =>
+    zfMonoBehaviourSingleton<zfTransitionQueueManager>._.Play("ToLoadingScreen", () => Run.After(0.01f, () =>
     {
       zfMonoBehaviourSingleton<MessageManager>._.QueuedServerMessages.Clear();
       // A new Game is built from LastStadium and installed as the current data, then the screen is
@@ -661,8 +661,8 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       this.ToGameView();
       // The rebuild is done without animation, and the loading transition ends only once the HUD
       // has settled.
-      this.UpdateHUDInfos(true, game, false).Done((Action) (() => zfMonoBehaviourSingleton<zfTransitionQueueManager>._.Play("PlayStart")));
-    }))));
+      this.UpdateHUDInfos(true, game, false).Done(() => zfMonoBehaviourSingleton<zfTransitionQueueManager>._.Play("PlayStart"));
+    }));
   }
 
   [ContextMenu("SaveCopy")]
