@@ -186,9 +186,9 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     zfMonoBehaviourSingleton<VisitorsManager>.Instance.ResetSquirrelTimer(false);
     bool setup = false;
     bool leafsAlreadyClosed = !this.LeafsOpen;
-    Action action = () =>
+    Action refreshScreen = () =>
     {
-      // ForceReload and the current Board.PlayerId are read when this action runs, not when it is
+      // ForceReload and the current Board.PlayerId are read when refreshScreen runs, not when it is
       // built. ForceReload is cleared only at the very end of the delayed rebuild.
       if (this.ForceReload || boardPlayerId != this.Board.PlayerId)
       {
@@ -314,14 +314,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
         this.ForceReload = false;
       });
     };
-    if (selectedPlayerId != fallbackPlayerId && fallbackPlayerId != Guid.Empty)
-    {
-      action();
-    }
-    else
-    {
-      action();
-    }
+    refreshScreen();
     return def.Promise();
   }
 
@@ -361,22 +354,22 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
     zfMonoBehaviourSingleton<AnimalsManager>.Instance.UpdateAnimalsButton(false);
     if (!this.InTutorial)
     {
-      bool flag = false;
+      bool otherTilePlaceable = false;
       foreach (PlayerInfo playerInfo in this.PlayerInfos)
       {
         // Only the first path of each player is checked for placeable tiles.
         foreach (TileGO tile in playerInfo.playerPaths[0].Content.GetComponentsInChildren<TileGO>())
         {
           if (tile.IsPlaceable())
-            flag = true;
+            otherTilePlaceable = true;
         }
       }
       if (zfMonoBehaviourSingleton<CommonPathManager>.Instance.Content.GetComponentInChildren<TileGO>() != null && zfMonoBehaviourSingleton<CommonPathManager>.Instance.Content.GetComponentInChildren<TileGO>().IsPlaceable())
-        flag = true;
+        otherTilePlaceable = true;
       // Outside the tutorial, the squirrel tile is enlarged only at lap end, for the local slot-0
       // player, and only when it is placeable while no tile on any first player path or on the
       // common path is.
-      if (game.GamePhase == garvoVo.Logic.INS.Model.GamePhase.LapEnd && game.AwaitingInputFromPlayers.Contains(this.PlayerInfos[0].PlayerId) && this.SquirrelContent.GetComponentInChildren<TileGO>() && this.SquirrelContent.GetComponentInChildren<TileGO>().IsPlaceable() && !flag)
+      if (game.GamePhase == garvoVo.Logic.INS.Model.GamePhase.LapEnd && game.AwaitingInputFromPlayers.Contains(this.PlayerInfos[0].PlayerId) && this.SquirrelContent.GetComponentInChildren<TileGO>() && this.SquirrelContent.GetComponentInChildren<TileGO>().IsPlaceable() && !otherTilePlaceable)
         this.SquirrelContent.transform.parent.GetComponentInChildren<Image>().transform.localScale = Vector3.one * 1.2f;
       else
         this.SquirrelContent.transform.parent.GetComponentInChildren<Image>().transform.localScale = Vector3.one;
@@ -489,10 +482,10 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
       game = zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData().Data;
     if (newTurn)
       this.FirstInteraction = true;
-    Guid focusPlayer = this.FocusPlayer;
+    Guid previousFocusPlayer = this.FocusPlayer;
     this.FocusPlayer = playerId;
     // Setting the same focus again resolves right away and triggers no redraw.
-    if (this.FocusPlayer != focusPlayer)
+    if (this.FocusPlayer != previousFocusPlayer)
     {
       // A board switch is still in progress. Rather than starting a second one, this update runs
       // after the current switch resolves. It always animates and drops the newTurn flag.
@@ -641,7 +634,7 @@ internal class MainGameScreenManager : IMainGameScreenManagerBase<MainGameScreen
   {
     garvoVo.Logic.INS.Model.Game data = zfMonoBehaviourSingleton<GameHolderBase<garvoVo.Logic.INS.Model.Game, garvoVo.Logic.INS.Model.Player, garvoVo.Logic.INS.Model.Statistics>>.Instance.GetCurrentGameData().Data;
     // Undo is refused unless slot 0 holds a player who is currently awaiting input.
-    if (!(this.PlayerInfos[0].PlayerId != Guid.Empty) || !data.AwaitingInputFromPlayers.Contains(this.PlayerInfos[0].PlayerId))
+    if (this.PlayerInfos[0].PlayerId == Guid.Empty || !data.AwaitingInputFromPlayers.Contains(this.PlayerInfos[0].PlayerId))
       return;
     zfMonoBehaviourSingleton<zfTransitionQueueManager>._.Play("ToLoadingScreen", () => Run.After(0.01f, () =>
     {
