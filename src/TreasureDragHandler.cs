@@ -14,7 +14,7 @@ public class TreasureDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 
 	public enum Target {None, Board, Bag, Berry, Nut, Mushroom, Feather}
 
-	public garvoVo.Logic.INS.Model.TreasureType Type;
+	public TreasureType Type;
 	public DragTriggerDir DragTriggerDir = DragTriggerDir.None;
 	Vector3 startMousePosition;
 
@@ -67,9 +67,6 @@ public class TreasureDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
             squirrelDragHandler.OnBeginDrag(eventData);
         }
 
-        //get current game phase
-        var game = GameHolderBase<Game, Player, Statistics>.Instance.GetCurrentGameData().Data;
-
         startMousePosition = Input.mousePosition;
 		DragState = DragState.TriggerDist;
 		DraggedObject = this;
@@ -119,8 +116,6 @@ public class TreasureDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
 
         if (DragState == DragState.Dragging)
         {
-            var game = GameHolderBase<Game, Player, Statistics>.Instance.GetCurrentGameData().Data;
-
             // In ScreenSpaceCamera the mouse must be projected at the canvas plane distance,
             // otherwise world-space rects would not match.
             Canvas canvas = zfTransitionQueueManager._.GetComponent<Canvas>();
@@ -331,7 +326,7 @@ public class TreasureDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
         {
             //check if player has enough treasures
             int[] playerTreasures = MainGameScreenManager.Instance.PlayerInfos[0].GetPlayer(game).Treasures;
-            var wanted = (garvoVo.Logic.INS.Model.TreasureType)((int)target - (int)Target.Berry);
+            var wanted = (TreasureType)((int)target - (int)Target.Berry);
             if (TutorialHelper.Instance.IsTreasureExchangeAllowed(Type, wanted))
             {
                 // Trading down costs one token; trading up costs 2^(steps) tokens, e.g. from index
@@ -344,7 +339,7 @@ public class TreasureDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandle
                 }
             }
             // Shakes the wanted token when the trade is refused or not allowed.
-            TreasureCounterManager.Instance.ShakeTreasures((TreasureType)((int)target - (int)Target.Berry));
+            TreasureCounterManager.Instance.ShakeTreasures(wanted);
         }
         resetInitialPosition();
     }
